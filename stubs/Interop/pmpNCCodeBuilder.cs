@@ -90,9 +90,9 @@ namespace Interop.pmpNCCodeBuilder
 			return (string)Call("GetResponse", a_sId);
 		}
 
-		protected string Format(string a_sId)
+		protected string Format(string a_sId, object a_value)
 		{
-			return (string)Call("FormatParameter", a_sId, Value(a_sId));
+			return (string)Call("FormatParameter", a_sId, a_value);
 		}
 
 		protected string Render(string a_sResponse, object[] a_values)
@@ -109,7 +109,7 @@ namespace Interop.pmpNCCodeBuilder
 				{
 					Prompt(id);
 				}
-				return Format(id);
+				return Format(id, Value(id));
 			});
 		}
 	}
@@ -277,12 +277,12 @@ namespace Interop.pmpNCCodeBuilder
 		{
 			IEnumerable<string> ids = s_placeholder.Matches(KnownResponse(a_sId)).Cast<Match>()
 				.Select(m => m.Groups[2].Value).Where(id => !id.All(char.IsDigit)).Distinct();
-			return string.Join(Environment.NewLine, ids.Select(id => id + "\t" + Format(id)));
+			return string.Join(Environment.NewLine, ids.Select(id => id + "\t" + Format(id, Value(id))));
 		}
 
 		public string PreviewParameter(string a_sId, object a_value)
 		{
-			return (string)Call("FormatParameter", a_sId, a_value);
+			return Format(a_sId, a_value);
 		}
 
 		public string FormatDateTime(DateTime a_value, string a_format)

@@ -89,6 +89,7 @@ namespace Veltelio.Postprocessor.Main.Processor
 			if ( m_mockup != null )
 			{
 				Marshal.ReleaseComObject( m_mockup );
+				m_mockup = null;
 			}
 		}
 

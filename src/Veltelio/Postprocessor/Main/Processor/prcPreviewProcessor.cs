@@ -44,7 +44,7 @@ namespace Veltelio.Postprocessor.Main.Processor
 		Converter<String, String> m_messageFormatter = new Converter<String, String>(
 			delegate (String s) { return s; }
 			);
-		public void Initialise(IOptfileRO a_optfie ) 
+		public void Initialise(IOptfileRO a_optfile ) 
 		{
 			lock (m_lock)
 			{
@@ -56,16 +56,16 @@ namespace Veltelio.Postprocessor.Main.Processor
 				// file.
 				if (m_optfileWrapped == null)
 				{
-					m_optfileWrapped = new domOptfileComWrapper(a_optfie);
+					m_optfileWrapped = new domOptfileComWrapper(a_optfile);
 				}
 				else
 				{
-					m_optfileWrapped.Internal = a_optfie;
+					m_optfileWrapped.Internal = a_optfile;
 				}
 
 				// The option file must be a domOptfile; with any other type the cast gives null
 				// and Initialise fails here.
-				m_messageFormatter = (a_optfie as domOptfile).FormatMessage;
+				m_messageFormatter = (a_optfile as domOptfile).FormatMessage;
 
 				try
 				{

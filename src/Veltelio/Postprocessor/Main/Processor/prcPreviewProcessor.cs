@@ -93,27 +93,27 @@ namespace Veltelio.Postprocessor.Main.Processor
 			}
 		}
 
-		public void SetParameter( string a_sId, object a_sValue )
+		public void SetParameter( string a_sId, object a_value )
 		{
 			lock (m_lock)
 			{
-				m_mockup.SetParameter(a_sId, a_sValue);
+				m_mockup.SetParameter(a_sId, a_value);
 			}
 		}
 
-		public void SetToolParameter( string a_sId, object a_sValue )
+		public void SetToolParameter( string a_sId, object a_value )
 		{
 			lock (m_lock)
 			{
-				m_mockup.SetToolParameter(a_sId, a_sValue);
+				m_mockup.SetToolParameter(a_sId, a_value);
 			}
 		}
 
-		public void SetToolpathParameter(string a_sId, object a_sValue)
+		public void SetToolpathParameter(string a_sId, object a_value)
 		{
 			lock (m_lock)
 			{
-				m_mockup.SetToolpathParameter(a_sId, a_sValue);
+				m_mockup.SetToolpathParameter(a_sId, a_value);
 			}
 		}
 
@@ -144,7 +144,7 @@ namespace Veltelio.Postprocessor.Main.Processor
 			}
 		}
 
-		public string PreviewParameter(string a_id, object a_sValue)
+		public string PreviewParameter(string a_id, object a_value)
 		{
 			lock (m_lock)
 			{
@@ -152,7 +152,7 @@ namespace Veltelio.Postprocessor.Main.Processor
 				{ throw new Exception("Preview isn't initialised"); }
 				try
 				{
-					return m_mockup.PreviewParameter(a_id, a_sValue);
+					return m_mockup.PreviewParameter(a_id, a_value);
 				}
 				catch
 				{

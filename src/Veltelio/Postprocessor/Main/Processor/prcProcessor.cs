@@ -93,7 +93,7 @@ namespace Veltelio.Postprocessor.Main.Processor
 		#endregion
 
 		/// <summary>
-		/// Delegate for DllRegisterServer and DllUnegisterServer
+		/// Delegate for DllRegisterServer and DllUnregisterServer
 		/// </summary>
 		/// <returns>zero, on success</returns>
 		private delegate int RegisterServer();
